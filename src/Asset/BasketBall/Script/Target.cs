@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class Target : MonoBehaviour {
+
+	// Use this for initialization
+	void Awake () {
+	
+        Global.TARGET = transform;
+	}
+	
+
+}
