@@ -493,7 +493,7 @@ namespace UnityEngine {
         }
 
         public static void Wait(float seconds) {
-            for (int i = 0; i < seconds * 60; i++)
+            for (int i = (int)Math.Round(seconds * 60); i > 0; i--)
                 Frame();
         }
 
@@ -505,14 +505,14 @@ namespace UnityEngine {
                 if (body && !body.isKinematic)
                     body.Fall();
             Each(b => { if (!b.started) { b.started = true; b.Call("Start"); } });
-            Each(b => b.Call("Update"));
+            Each(b => { if (b.started) b.Call("Update"); });
             foreach (Routine r in invokes.ToArray().Where(r => Time.time >= r.at))
                 if (invokes.Remove(r))
                     r.owner.Call(r.name);
             foreach (Routine r in routines.ToArray())
                 if (routines.Contains(r) && r.frame < frame && Time.time >= r.at && !Step(r))
                     routines.Remove(r);
-            Each(b => b.Call("LateUpdate"));
+            Each(b => { if (b.started) b.Call("LateUpdate"); });
         }
 
         internal static void Start(Routine r) {
