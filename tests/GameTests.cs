@@ -7,6 +7,7 @@ using Xunit;
 
 public class GameTests {
 
+    static readonly string[] Modes = { "Tutorial", "UmissUloose", "UnderMin", "LivesRemain" };
     readonly StringWriter output = new StringWriter();
 
     public GameTests() {
@@ -38,7 +39,7 @@ public class GameTests {
         Assert.True(Open("Mode"));
         Assert.True(GameObject.Find("tk2dCamera0").GetComponent<AudioController>().mainSound.isPlaying);
         Assert.False(Global.CAN_SWIPE);
-        foreach (string mode in new[] { "Tutorial", "UmissUloose", "UnderMin", "LivesRemain" })
+        foreach (string mode in Modes)
             Assert.Equal("NotSelected", PlayerPrefs.GetString(mode));
     }
 
@@ -49,7 +50,7 @@ public class GameTests {
     [InlineData("OnLivesRemain", "LivesRemain")]
     public void ModeButtonSelectsOnlyThatModeAndStartsPlay(string button, string mode) {
         Program.Press(button);
-        foreach (string other in new[] { "Tutorial", "UmissUloose", "UnderMin", "LivesRemain" })
+        foreach (string other in Modes)
             Assert.Equal(other == mode ? "Selected" : "NotSelected", PlayerPrefs.GetString(other));
         Assert.True(Open("Play"));
         Assert.True(Animated("isIdle"));
