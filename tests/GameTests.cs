@@ -104,6 +104,8 @@ public class GameTests {
         Assert.False(Open("Play") || Open("Pause"));
         Assert.False(GameObject.Find("tk2dCamera0").GetComponent<AudioController>().mainSound.isPlaying);
         Assert.False(Global.CAN_SWIPE);
+        Program.Back();
+        Assert.False(Open("Pause"));
     }
 
     [Fact]
@@ -123,6 +125,8 @@ public class GameTests {
         Assert.True(Open("Tutorial"));
         Assert.False(Open("Play"));
         Assert.False(Global.CAN_SWIPE);
+        Program.Back();
+        Assert.False(Open("Pause"));
     }
 
     [Fact]

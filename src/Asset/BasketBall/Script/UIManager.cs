@@ -113,7 +113,7 @@ public class UIManager : tk2dUIBaseDemoController {
             Global.CAN_SWIPE = false;
         }
 
-        if(Input.GetKey(KeyCode.Escape) && !UI_Home.gameObject.activeSelf && !UI_Mode.gameObject.activeSelf) {
+        if(Input.GetKey(KeyCode.Escape) && !UI_Home.gameObject.activeSelf && !UI_Mode.gameObject.activeSelf && !UI_GameComplete.gameObject.activeSelf && !Tute_Window.activeSelf) {
             OnPause();
         }
     }
