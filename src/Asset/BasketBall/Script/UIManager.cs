@@ -47,7 +47,7 @@ public class UIManager : tk2dUIBaseDemoController {
 
             if(RealPlayer.gameObject.CompareTag("BasketBallPlayer2"))
             {
-                StartCoroutine(playerIdel());
+                StartCoroutine(playerIdle());
             }
         }
         else {
@@ -59,7 +59,7 @@ public class UIManager : tk2dUIBaseDemoController {
         Global.OnStart();
     }
 
-    IEnumerator playerIdel()
+    IEnumerator playerIdle()
     {
 
         yield return new WaitForSeconds(0.2F);
