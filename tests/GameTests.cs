@@ -207,7 +207,7 @@ public class GameTests {
         Assert.False(Open("Mode"));
         Assert.Equal(0, BallScript.scoreCount);
         Assert.Equal("Selected", PlayerPrefs.GetString("UnderMin"));
-        Assert.Equal(Time.time, LevelManager.t);
+        Assert.Equal(Time.time, LevelManager.startTime);
     }
 
     [Fact]

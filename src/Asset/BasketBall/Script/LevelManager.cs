@@ -6,7 +6,7 @@ public class LevelManager : MonoBehaviour {
     public TextMesh TimerControl;
 
     public static float timer;
-    public static float t;
+    public static float startTime;
 
     public static Transform currentBall;
 
@@ -20,11 +20,11 @@ public class LevelManager : MonoBehaviour {
     }
 
     void Update() {
-        if(PlayerPrefs.GetString("UnderMin") == "Selected" && Time.time - t < timer) {
-            TimerControl.text = ((int)(timer - (Time.time - t))).ToString();
+        if(PlayerPrefs.GetString("UnderMin") == "Selected" && Time.time - startTime < timer) {
+            TimerControl.text = ((int)(timer - (Time.time - startTime))).ToString();
         }
 
-        if(Time.time - t >= timer && PlayerPrefs.GetString("UnderMin") == "Selected" && onetime) {
+        if(Time.time - startTime >= timer && PlayerPrefs.GetString("UnderMin") == "Selected" && onetime) {
             onetime = false;
             BasketBallPlayer2.isGameOver = true;
         }

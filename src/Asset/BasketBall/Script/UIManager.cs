@@ -42,7 +42,7 @@ public class UIManager : tk2dUIBaseDemoController {
             Global.CAN_SWIPE = true;
             if(PlayerPrefs.GetString("UnderMin") == "Selected") {
                 LevelManager.timer = 60;
-                LevelManager.t = Time.time;
+                LevelManager.startTime = Time.time;
             }
 
             if(RealPlayer.gameObject.CompareTag("BasketBallPlayer2"))
@@ -164,7 +164,7 @@ public class UIManager : tk2dUIBaseDemoController {
         ShowWindow(UI_Play);
         Global.CAN_SWIPE = true;
         LevelManager.timer = 60;
-        LevelManager.t = Time.time;
+        LevelManager.startTime = Time.time;
     }
 
     void OnLivesRemain() {
