@@ -8,17 +8,17 @@ public class Global {
 
     public static Animation PARTICLE;
 
-    public static bool flag = true;
+    public static bool resetModes = true;
 
     public static void OnStart()
     {
-        if (flag) 
+        if (resetModes) 
         {
             PlayerPrefs.SetString ("LivesRemain", "NotSelected");
             PlayerPrefs.SetString ("UnderMin", "NotSelected");
             PlayerPrefs.SetString ("UmissUloose", "NotSelected");
             PlayerPrefs.SetString ("Tutorial", "NotSelected");
-            flag = false;
+            resetModes = false;
         }
     }
 }

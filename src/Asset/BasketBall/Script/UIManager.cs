@@ -212,7 +212,7 @@ public class UIManager : tk2dUIBaseDemoController {
 
     void OnMenu() {
         Global.CAN_SWIPE = true;
-        Global.flag = true;
+        Global.resetModes = true;
         Time.timeScale = 1;
         BallScript.BallLeft = 5;
         BasketBallPlayer2.isGameOver = false;
