@@ -142,13 +142,13 @@ public class GameTests {
     [Fact]
     public void DragHeldOverASecondShootsOncePowerPassesAFifth() {
         Program.Press("OnLivesRemain");
-        Host.touch = new Vector2(240, 0);
+        Host.touch = new Vector2(Screen.width / 2, 0);
         Host.Send("OnPress", true);
         Host.Wait(1.1f);
-        Host.touch = new Vector2(240, 100);
+        Host.touch = new Vector2(Screen.width / 2, 100);
         Host.Send("OnDrag", new Vector2(0, 100));
         Assert.True(Global.CAN_SWIPE);
-        Host.touch = new Vector2(240, 200);
+        Host.touch = new Vector2(Screen.width / 2, 200);
         Host.Send("OnDrag", new Vector2(0, 100));
         Assert.False(Global.CAN_SWIPE);
     }
